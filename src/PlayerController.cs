@@ -217,8 +217,8 @@ public class PlayerController : NetworkBehaviour
                 {
                     for (int i = 0; i < playerDatajson.Count; i++)
                     {
-                        me.Networkmoney = int.Parse(playerDatajson[i]["money"].Value);
-                        me.NetworktimeUnit = int.Parse(playerDatajson[i]["timeUnit"].Value);
+                        me.money = int.Parse(playerDatajson[i]["money"].Value);
+                        me.timeUnit = int.Parse(playerDatajson[i]["timeUnit"].Value);
                        
                 
                     }

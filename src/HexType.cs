@@ -1,0 +1,5 @@
+public enum HexType
+{
+    Default,
+    Obstacle
+}
