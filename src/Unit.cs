@@ -37,10 +37,11 @@ public class Unit : NetworkBehaviour, ICanBeSelected
         highlight.ToggleGlow(false, highlight.originalMaterialDictionnary, highlight.glowMaterialDictionnary, highlight.originalGlowColor);
     }
 
-    //walks the path shown, hex by hex
+    //walks the path shown, hex by hex; with none shown the red target stays
     public void Move()
     {
         List<Hex> path = rangeSystem.path;
+        if (path.Count == 0) { return; }
         rangeSystem.ResetPath();
         foreach (Hex next in path)
         {
