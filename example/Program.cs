@@ -248,7 +248,9 @@ void BuildGameScene()
     group.objectToSwap = new List<GameObject>();
     foreach (string tab in new[] { "Ressource", "Equipment" })
     {
-        MakeImage("Tab" + tab, tabs.transform).gameObject.AddComponent<TabGroupButton>().tabGroup = group;
+        Image tabImage = MakeImage("Tab" + tab, tabs.transform);
+        tabImage.sprite = group.tabIdle;
+        tabImage.gameObject.AddComponent<TabGroupButton>().tabGroup = group;
         JobActionScrollView view = Make(tab + "View", mineUI.transform).AddComponent<JobActionScrollView>();
         view.content = Make("Content", view.transform).transform;
         view.prefabJobActionRessource = ressourceItem;

@@ -246,7 +246,7 @@ namespace UnityEngine
                 {
                     foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                     {
-                        if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsNotSerialized && Serialized(f.FieldType))
+                        if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && Serialized(f.FieldType))
                         {
                             f.SetValue(pair.Value, Remap(f.GetValue(pair.Key), map));
                         }
@@ -287,7 +287,7 @@ namespace UnityEngine
         static bool Serialized(Type type) =>
             type.IsValueType || type == typeof(string) || typeof(Object).IsAssignableFrom(type) || type.IsArray
             || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
-            || (type.IsSerializable && !typeof(Delegate).IsAssignableFrom(type) && !typeof(IEnumerable).IsAssignableFrom(type));
+            || (type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(type) && !typeof(IEnumerable).IsAssignableFrom(type));
 
         static object Remap(object value, Dictionary<Object, Object> map)
         {
