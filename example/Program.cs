@@ -1,7 +1,11 @@
 // The host's part (Unity can't run here): builds the scenes Lobby and gameScene in code as their scene files would
 // hold them, starts the host in Lobby, runs the engine's frames from input lines and prints the log and the screen.
+using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
+using System.Threading;
 using Mirror;
 using TMPro;
 using UnityEngine;

@@ -1,5 +1,6 @@
 // Stand-in for Mirror networking (not served by a package registry), host mode only: the server and its one
 // local client run in one process, so a Command or a TargetRpc runs at once where it is called.
+using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

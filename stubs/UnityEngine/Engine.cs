@@ -1,5 +1,8 @@
 // Stand-in for the Unity engine's object model and player loop (Unity can't run here): GameObject, Component,
 // MonoBehaviour, Instantiate, Destroy, coroutines and the frames that the example host runs.
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Collections;
 using System.Reflection;
 

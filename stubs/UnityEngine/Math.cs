@@ -1,4 +1,5 @@
 // Stand-in for UnityEngine's math types (Unity can't run here): vectors, Quaternion kept as Euler angles, Color, Mathf, Random.
+using System;
 using System.Globalization;
 
 namespace UnityEngine

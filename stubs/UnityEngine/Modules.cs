@@ -1,4 +1,9 @@
 // Stand-in for UnityEngine's UI, events, event system, scene manager and web requests (Unity can't run here).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 

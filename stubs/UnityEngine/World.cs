@@ -1,5 +1,9 @@
 // Stand-in for UnityEngine's renderer, camera, physics, input and resources (a renderer's plain stand-in):
 // the screen is the world seen from straight above, screen (x, y) = world (x, z).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 namespace UnityEngine
 {
     public class Material : Object
