@@ -15,6 +15,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 string login = args.Length > 0 ? args[0] : "player1";
+MyNetworkManager.usedb = !args.Skip(1).Contains("nodb");
 List<(GameObject, bool)> built = new List<(GameObject, bool)>();
 
 SceneManager.scenes["Lobby"] = BuildLobby;

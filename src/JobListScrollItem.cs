@@ -25,6 +25,11 @@ public class JobListScrollItem : MonoBehaviour
         JobUI.leaveJobUI += DestroyThis;    
     }
 
+    private void OnDestroy()
+    {
+        JobUI.leaveJobUI -= DestroyThis;
+    }
+
     public void ChangeJobName(string name)
     {
         jobName.text = name;

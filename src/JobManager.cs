@@ -37,6 +37,11 @@ public class JobManager : NetworkBehaviour
         {
             StartCoroutine(fonction);
         }
+        else
+        {
+            go++;
+            LoadingGame.loadingGame.ServeurLoadDataCount++;
+        }
     }
 
     public IEnumerator RessourceData()

@@ -27,7 +27,7 @@ public class JobUI : MonoBehaviour
     public void ChangeJobCanvas()
     {
         CanvasSpell.canvasSpell.button12.image.sprite = Resources.Load<Sprite>("Spell/Mine");
-        Debug.Log(PlayerController.me.playerData.JobDictionnary[2].RessourceOfJob.Count);
+        Debug.Log(PlayerController.me.playerData.JobDictionnary.TryGetValue(2, out JobData job) ? job.RessourceOfJob.Count : 0);
         CanvasSpell.canvasSpell.button12.onClick.AddListener(JobListConstructor);
     }
 

@@ -42,7 +42,7 @@ public class LoadingGame : NetworkBehaviour
             {
                 yield return null;
             }
-            StartCoroutine(JobData.JobDataCorroutine());//si finit par basebdd car use large memoire
+            StartCoroutine(jobM.runDB(JobData.JobDataCorroutine()));//si finit par basebdd car use large memoire
             while (ServeurLoadDataCount < 3)//attente 0 car job data boucle while (ex : ressource permet a job de l'utiliser)
             {
                 yield return null;
@@ -94,6 +94,11 @@ public class LoadingGame : NetworkBehaviour
         {
             StartCoroutine(JobManager.jobManager.GetPlayerRessource(me)); //instance chargement donnee pour gerer les eventuelle update
             StartCoroutine(me.playerData.JobLoading(me));
+        }
+        else
+        {
+            getplayerressource = true;
+            jobloadingplayer = true;
         }//[SyncVar] en requete pour un joueur, Objet?, la ressource en provenance de JobManager
     }
     [Command(requiresAuthority = false)]

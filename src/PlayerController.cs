@@ -116,7 +116,7 @@ public class PlayerController : NetworkBehaviour
             return; 
         }
         ressourceDictionnary[mineRessoruce].Quantity-=1;
-        money += sellPrice;
+        money += ressourceDictionnary[mineRessoruce].Price;
 
         if (MyNetworkManager.usedb)
         {
@@ -258,6 +258,11 @@ public class PlayerController : NetworkBehaviour
             me = this;
             OnSceneLoaded();
         }
+    }
+
+    private void OnDestroy()
+    {
+        MyNetworkManager.ClientOnSceneLoaded -= this.OnSceneLoaded;
     }
 
     private void Update()

@@ -12,10 +12,13 @@ static class Example
 {
     static string Root([System.Runtime.CompilerServices.CallerFilePath] string file = "") => Path.GetDirectoryName(Path.GetDirectoryName(file));
 
-    public static string Run(params string[] lines)
+    public static string Run(params string[] lines) => RunWith("", lines);
+
+    /// <summary>Runs the example with these arguments (login, nodb).</summary>
+    public static string RunWith(string arguments, params string[] lines)
     {
         Sql(File.ReadAllText(Path.Combine(Root(), "db", "schema.sql")));
-        ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "example.dll"))
+        ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "example.dll") + " " + arguments)
         { RedirectStandardInput = true, RedirectStandardOutput = true };
         using Process example = Process.Start(start);
         example.StandardInput.Write(string.Join("\n", lines.Prepend("button Start")) + "\n");

@@ -25,6 +25,7 @@ public class Jobs
         Assert.Contains("text=\"100\"", Line(show, "money"));
         Assert.Contains("text=\"20\"", Line(show, "timeUnit"));
         Assert.Contains("sprite=Spell/Mine", Line(show, "button12"));
+        Assert.Contains("Content (", RunWith("player1 nodb", "button button12", "show JobList"));
     }
 
     [Fact]

@@ -234,8 +234,13 @@ namespace UnityEngine
                 g.transform.parentTransform?.children.Remove(g.transform);
                 objects.Remove(g);
                 g.components.ForEach(c => c.destroyed = true);
+                g.components.OfType<MonoBehaviour>().Where(b => b.awoken).ToList().ForEach(b => Send(b, "OnDestroy"));
             }
-            else if (obj is Component c) { c.gameObject.components.Remove(c); }
+            else if (obj is Component c)
+            {
+                c.gameObject.components.Remove(c);
+                if (c is MonoBehaviour b && b.awoken) { Send(b, "OnDestroy"); }
+            }
         }
 
         internal static GameObject Clone(GameObject original, Transform parent, Quaternion? rotation)
