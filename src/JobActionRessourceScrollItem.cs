@@ -24,6 +24,11 @@ public class JobActionRessourceScrollItem : MonoBehaviour
         JobUI.leaveJobUI += DestroyThis;
     }
 
+    private void OnDestroy()
+    {
+        JobUI.leaveJobUI -= DestroyThis;
+    }
+
     public void Mine()
     {
         PlayerController.me.actualRessoruceModified = this;
