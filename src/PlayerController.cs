@@ -342,9 +342,9 @@ public class PlayerController : NetworkBehaviour
         if (Input.GetKey(KeyCode.P))
         {
             Vector3 currentRotationEuler = mainCamera.gameObject.transform.rotation.eulerAngles;
-            float newRotationInCelsius = currentRotationEuler.x +
+            float newRotationAngle = currentRotationEuler.x +
                 moveSpeedCamera * 5.0f * 2.5f * Time.deltaTime;
-            currentRotationEuler.x = newRotationInCelsius;
+            currentRotationEuler.x = newRotationAngle;
             mainCamera.gameObject.transform.rotation = Quaternion.Euler(currentRotationEuler);
         }
         if (Input.GetKey(KeyCode.A))
