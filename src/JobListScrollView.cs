@@ -18,12 +18,12 @@ public class JobListScrollView : MonoBehaviour
             foreach (KeyValuePair<int, JobData> dicoRead in PlayerController.me.playerData.JobDictionnary)
             {
                 Debug.Log(dicoRead.Value.RessourceOfJob.Count);
-                string jobName = dicoRead.Value.Name.ToString();
+                string jobName = dicoRead.Value.Name;
                 string jobLVL = dicoRead.Value.JobLevel.ToString();
                 JobListScrollItem newJobListScrollItem;
                 if (Instantiate(prefabJobList, scrollViewContent2).TryGetComponent<JobListScrollItem>(out newJobListScrollItem))
                 {
-                    ColorUtility.TryParseHtmlString('#'.ToString() + dicoRead.Value.ColorJob, out Color color);
+                    ColorUtility.TryParseHtmlString("#" + dicoRead.Value.ColorJob, out Color color);
                     newJobListScrollItem.ressourceImage.color = color;
                     newJobListScrollItem.jobRecoltScrollView = JobUI.jobUI.jobRecoltScrollView;
                     newJobListScrollItem.jobEquipmentScrollView = JobUI.jobUI.jobEquipmentScrollView;

@@ -79,7 +79,7 @@ public class JobManager : NetworkBehaviour
                     int job = int.Parse(jsn[i]["jobId"].Value);
                     int timeUnit = int.Parse(jsn[i]["timeUnit"].Value);
                     string ColorRessource = jsn[i]["colorRessource"].Value;
-                    JSONObject otherInfo = (JSONObject)jsn[i]["otherInfo"].AsObject;
+                    JSONObject otherInfo = jsn[i]["otherInfo"].AsObject;
                     string type = jsn[i]["type"].Value;
                     bool isCritical = System.Convert.ToBoolean(int.Parse(jsn[i]["isCritical"].Value));
                     string quality = jsn[i]["quality"].Value;
@@ -126,9 +126,9 @@ public class JobManager : NetworkBehaviour
             }
             else
             {
-                JSONArray jsn = (JSONNode.Parse(www.downloadHandler.text) as JSONArray);
+                JSONArray jsn = JSONNode.Parse(www.downloadHandler.text) as JSONArray;
                 Dictionary<int, int> ressourcestocked = new Dictionary<int, int>();
-                if ((JSONNode)jsn != null)
+                if (jsn != null)
                 {
                     if (jsn.Count != 0)
                     {
@@ -158,7 +158,7 @@ public class JobManager : NetworkBehaviour
                     string ColorRessource = y.ColorRessource;
                     JSONObject otherInfo = y.OtherInfo;
                     string json2 = null;
-                    if ((JSONNode)otherInfo != null)
+                    if (otherInfo != null)
                     {
                         json2 = otherInfo.ToString();
                     }
@@ -178,20 +178,20 @@ public class JobManager : NetworkBehaviour
 
     }
     [TargetRpc]
-    public void TargetRpcRessourceAndJobLoading(Mirror.NetworkConnection target,int id, int quantity, string name, int level, int price, int job, int timeUnit, string ColorRessource, string jsonString, string type, bool isCritical, string quality, int finishCount)
+    public void TargetRpcRessourceAndJobLoading(NetworkConnection target,int id, int quantity, string name, int level, int price, int job, int timeUnit, string ColorRessource, string jsonString, string type, bool isCritical, string quality, int finishCount)
     {
         if (target.identity.isServer)
         {
             return;
         }
 
-        JSONNode json = null;
+        JSONObject json = null;
         if(jsonString != null)
         {
             json = JSON.Parse(jsonString) as JSONObject;
         }
         
-        PlayerController.me.ressourceDictionnary.Add(id, new RessourceData(id, quantity, name, level, price, job, timeUnit, ColorRessource, (JSONObject)json, type, isCritical, quality));
+        PlayerController.me.ressourceDictionnary.Add(id, new RessourceData(id, quantity, name, level, price, job, timeUnit, ColorRessource, json, type, isCritical, quality));
         countFinishJobRessoruceLoading++;
         if(countFinishJobRessoruceLoading >= finishCount)
         LoadingGame.loadingGame.getplayerressource = true;

@@ -207,7 +207,7 @@ public class PlayerController : NetworkBehaviour
 
             if (uwr.result != UnityWebRequest.Result.Success)
             {
-                UnityEngine.Debug.Log(uwr.error);
+                Debug.Log(uwr.error);
             }
             else
             {

@@ -28,7 +28,7 @@ public class RessourceData
         TimeUnit = timeUnit;
         ColorRessource = colorRessource;
         
-        if ((JSONNode)otherInfo == null)
+        if (otherInfo == null)
         {
             OtherInfo = null;
         }
