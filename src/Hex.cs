@@ -199,7 +199,7 @@ public class Hex : MonoBehaviour, ICanBeSelected
         {
             
             Vector3Int Cordoffset = this.hexCoords - voisinCoordinates;
-            float numCordoffset = 0;
+            int numCordoffset = 0;
             if (Cordoffset == CoordonneeRight)
             {
                 sideBorders[0] = true;   
@@ -338,12 +338,12 @@ public class Hex : MonoBehaviour, ICanBeSelected
 
             
         }
-        float numCordoffsetIsTrue = 0;
+        int numSideBorder = 0;
         foreach (bool sideBorder in sideBorders)
         {
             if (!sideBorder)
             {
-                switch (numCordoffsetIsTrue)
+                switch (numSideBorder)
                 {
                     case 0:
                         borderRightDown.BorderColor();
@@ -372,7 +372,7 @@ public class Hex : MonoBehaviour, ICanBeSelected
 
                 }
             }
-            numCordoffsetIsTrue++;
+            numSideBorder++;
         }
 
     }
