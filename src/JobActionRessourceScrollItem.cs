@@ -17,7 +17,7 @@ public class JobActionRessourceScrollItem : MonoBehaviour
         ressourceData = ressource;
         ressourceName.text = ressource.Name;
         ressourceNb.text = ressource.Quantity.ToString();
-        ColorUtility.TryParseHtmlString('#'.ToString() + ressource.ColorRessource, out Color color);
+        ColorUtility.TryParseHtmlString("#" + ressource.ColorRessource, out Color color);
         ressourceImage.color = color;
         mineButton.onClick.AddListener(Mine);
         sellButton.onClick.AddListener(Sell);
